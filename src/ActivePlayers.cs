@@ -32,9 +32,11 @@ public class ActivePlayers : MonoBehaviour {
             // i-1.
             for (int i = 1; i < (MaxPlayers + 1); i++)
             {
-                if (Input.GetButtonDown("Submit" + i))
+                // A press that hides button i is player i joining, counted once.
+                if (Input.GetButtonDown("Submit" + i) && buttons[i-1].activeSelf)
                 {
                     buttons[i-1].SetActive(false);
+                    numberOfPlayers++;
                 }
             }
         }
@@ -48,6 +50,7 @@ public class ActivePlayers : MonoBehaviour {
     public void CanMove(bool move)
     {
         this.move = move;
+        numberOfPlayers = 0;
         // canMove follows move only 0.1 s later, so a Submit press in this frame cannot hide a
         // button yet.
         Invoke("setMove", 0.1f);

@@ -4,7 +4,7 @@ public class PLayersManager : MonoBehaviour {
 
     public int qtdPlayers;
     public Transform[] spawnPoints;
-    GameObject[] players;
+    public GameObject[] players;
     public float deathLine;
 
 	// Use this for initialization
@@ -35,7 +35,6 @@ public class PLayersManager : MonoBehaviour {
                     break;
                 }
             }
-            players[i].transform.position = spawnPoints[Random.Range(0, spawnPoints.Length)].transform.position;
         }
         // Runs after the count is read.
         DestroyObject(ActivePlayers.instance);
