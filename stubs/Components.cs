@@ -29,13 +29,10 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Colliders() =>
-            Engine.objects.Where(o => o.active).SelectMany(o => o.components.OfType<Collider>()).ToList();
-
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
         {
             var inverse = Quaternion.Inverse(orientation);
-            return Colliders().Where(c =>
+            return Engine.Active<Collider>().Where(c =>
             {
                 Vector3 p = inverse * (c.transform.position - center);
                 var nearest = new Vector3(System.Math.Clamp(p.x, -halfExtents.x, halfExtents.x),
@@ -47,9 +44,9 @@ namespace UnityEngine
         // Moves what the engine moves, then tells both sides when a collider and a trigger start or stop touching.
         internal static void Step()
         {
-            foreach (var c in Engine.objects.Where(o => o.active).SelectMany(o => o.components).ToList())
+            foreach (var c in Engine.Active<Component>())
                 if (Engine.Live(c)) c.Step(Time.fixedDeltaTime);
-            var colliders = Colliders();
+            var colliders = Engine.Active<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)

@@ -54,18 +54,18 @@ namespace UnityEngine
 
         static void Pass(string method)
         {
-            foreach (var script in Scripts())
+            foreach (var script in Active<MonoBehaviour>())
                 if (!script.started && Live(script))
                 {
                     script.started = true;
                     Call(script, "Start");
                 }
-            foreach (var script in Scripts())
+            foreach (var script in Active<MonoBehaviour>())
                 if (Live(script)) Call(script, method);
         }
 
-        static List<MonoBehaviour> Scripts() =>
-            objects.Where(o => o.active).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        // The components of that type on active objects, as they stand now.
+        internal static List<T> Active<T>() => objects.Where(o => o.active).SelectMany(o => o.components.OfType<T>()).ToList();
 
         // Scripts' messages are found by name, private ones included; an exception is logged, as the engine does.
         internal static void Call(Component script, string method, params object[] args)
