@@ -19,7 +19,7 @@ public class Knockback : MonoBehaviour {
         sAtack = sAtack + PM.playerNo;
     }
 
-	void FixedUpdate () {
+	void Update () {
         // Stunned crabs cannot strike.
         if (Input.GetButtonDown(sAtack) && !PM.hit)
         {

@@ -37,7 +37,7 @@ public class PLayersManager : MonoBehaviour {
             }
         }
         // Runs after the count is read.
-        DestroyObject(ActivePlayers.instance);
+        DestroyObject(ActivePlayers.instance.gameObject);
 	}
 	
 	// Update is called once per frame
