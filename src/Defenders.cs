@@ -27,7 +27,7 @@ public class Defenders : MonoBehaviour {
         {
             // This is queued on every fixed step while the shield is up. Each call resumes the
             // agent and drops the shield 3 s later.
-            Invoke("newAngle", 3f);
+            Invoke("dropShield", 3f);
         }
         if (wv.timeToWave > 10)
         {
@@ -60,7 +60,7 @@ public class Defenders : MonoBehaviour {
     }
     
 
-    void newAngle()
+    void dropShield()
     {
         agent.Resume();
         shield.SetActive(false);
