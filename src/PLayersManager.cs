@@ -14,18 +14,17 @@ public class PLayersManager : MonoBehaviour {
 
         for(int i = 0; i < qtdPlayers; i++)
         {
-            // validatorLoop is true while any spawn point is still active.
-            bool validatorLoop = false;
+            bool anyPointActive = false;
             for (int k = 0; k < spawnPoints.Length; k++)
             {
                 if (spawnPoints[k].gameObject.active)
                 {
-                    validatorLoop = true;
+                    anyPointActive = true;
                 }
             }
             // Picks random points until it finds an active one, then deactivates it so no two
             // players share it.
-            while (validatorLoop)
+            while (anyPointActive)
             {
                 int randNumber = Random.Range(0, spawnPoints.Length);
                 if (spawnPoints[randNumber].gameObject.active)
