@@ -55,8 +55,7 @@ public class Defenders : MonoBehaviour {
         NavMeshHit hit;
         // Sampling within walkRadius puts the destination on the NavMesh.
         NavMesh.SamplePosition(finalPosition, out hit, walkRadius, 1);
-        Vector3 rand = hit.position;
-        agent.destination = rand;
+        agent.destination = hit.position;
     }
     
 

@@ -63,16 +63,14 @@ public class PlayerMovement : MonoBehaviour {
 
     void Movement()
     {
-        float tempY;
         Vector3 mov = new Vector3(hor, 0, ver);
         // Vertical velocity is preserved so gravity still acts while horizontal speed is set
         // directly.
-        tempY = rBody.velocity.y;
         // While stunned, velocity is not overwritten, so the knockback force carries the crab.
         if (!hit)
         {
             // For example, velocity 2 × 0.02 s × multiplier 100 gives 4 units/s at full stick.
-            rBody.velocity = mov * velocity * Time.fixedDeltaTime * velocityMultiplier + Vector3.up * tempY;
+            rBody.velocity = mov * velocity * Time.fixedDeltaTime * velocityMultiplier + Vector3.up * rBody.velocity.y;
         }
 
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(rot), Time.fixedDeltaTime * 10f);
