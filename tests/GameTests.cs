@@ -7,9 +7,9 @@ using Xunit;
 // The engine's state is static: each test starts afresh from the start's Menu scene, one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Engine.Reset();
         Scenes.Register();
